@@ -1,0 +1,1 @@
+using System; using System.Collections; using System.Collections.Generic; using UnityEngine; namespace Telretor.Application.Screens { public class Game:Screen { public override void OnShow() { base.OnShow(); } public override void OnHide() { base.OnHide(); } } }
