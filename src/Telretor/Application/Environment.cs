@@ -75,7 +75,7 @@ namespace Telretor.Application
 			// value = (designH / screenH) * (screenW / designW). For a 1080x1920 design on a
 			// 1080x2340 screen, 1920/2340 * 1 ≈ 0.82, so elements shrink. A value above 1 never
 			// enlarges them.
-			float value =  Settings.GetDesignResolutionHeight () / Screen.height * (Screen.width / Settings.GetDesignResolutionWidth ());
+			float value =  Settings.GetDesignResolutionHeight () / UnityEngine.Screen.height * (UnityEngine.Screen.width / Settings.GetDesignResolutionWidth ());
 			if (value <= 1) {
 				elements.SetScale (value);
 			}
