@@ -184,7 +184,7 @@ namespace Telretor
 
 		public Tweener MoveBy (double time, double x, double y)
 		{
-			Vector3 start = GetPosition ();
+			Vector3 start = default;
 			return DOTween.To (() => {
 				start = GetPosition ();
 				return 0f;

@@ -73,7 +73,11 @@ namespace UnityEngine
 
 		public static void SetInt (string key, int value) => Values [key] = value;
 
-		public static void Save () => File.WriteAllLines (file, Values.Select (pair => pair.Key + "=" + pair.Value));
+		public static void Save ()
+		{
+			Dictionary<string, int> saved = Values;
+			File.WriteAllLines (file, saved.Select (pair => pair.Key + "=" + pair.Value));
+		}
 	}
 
 	public static class Handheld
