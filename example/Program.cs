@@ -31,7 +31,7 @@ public static class Program
 	{
 		string[] words = command.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		float value = words.Length > 1 && float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? number : 0;
-		int frames = 1;
+		float seconds = frame;
 		switch (words [0]) {
 			case "click":
 				Telretor.Entities.Button button = words.Length > 1 ? scene.Button (words [1]) : null;
@@ -54,12 +54,12 @@ public static class Program
 				scene.control.OnPointerUp ();
 				break;
 			case "wait":
-				frames = (int) MathF.Round (value / frame);
+				seconds = value;
 				break;
 			default:
 				return "commands: click NAME, down X, move X, up, wait SECONDS | " + Status (scene);
 		}
-		Run (frames * frame);
+		Run (seconds);
 		return Status (scene);
 	}
 
