@@ -138,10 +138,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture2D
+	public class Texture2D : Object
 	{
 		readonly int width, height;
-		readonly byte[] pixels;
+		internal byte[] pixels;
 
 		public Texture2D (int width, int height)
 		{

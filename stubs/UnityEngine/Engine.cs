@@ -41,6 +41,13 @@ namespace UnityEngine
 			copy.SetActive (source.activeSelf);
 			return copy;
 		}
+
+		/// <summary>Frees what the object holds: the game destroys only textures, whose pixels go.</summary>
+		public static void Destroy (Object obj)
+		{
+			if (obj is Texture2D texture)
+				texture.pixels = null;
+		}
 	}
 
 	public class GameObject : Object
