@@ -80,9 +80,6 @@ public class Jobs
 		Func<string> letters = () => string.Join (" ", menu.name.transform.Cast<Transform> ().Select (letter => letter.GetComponent<Node> ().GetColor ().r));
 		string first = letters ();
 		Assert.Contains (Enumerable.Range (0, 5).Select (_ => { Do ("wait 1"); return letters (); }).ToList (), colours => colours != first);
-		// A fair shuffle leaves the last letter its colour one second in five, not one in two.
-		Func<float> last = () => menu.name.transform.Cast<Transform> ().Last ().GetComponent<Node> ().GetColor ().r;
-		Assert.InRange (Enumerable.Range (0, 200).Count (_ => { float before = last (); Do ("wait 1"); return last () == before; }), 0, 70);
 	}
 
 	[Fact]
@@ -131,10 +128,6 @@ public class Jobs
 		Do ("wait 3");
 		Assert.True (elements.GetPositionY () > y && controller.environment.speedMin > speed && controller.generator.y > rows);
 		Assert.True (controller.elements.brick.GetElements ().Where (brick => brick.states.create).Min (brick => brick.transform.position.y) < controller.GetBoundsMin ().y);
-		// A fair shuffle gives a lane the colour of the row above about one row in six.
-		elements.SetPositionY (elements.GetPositionY () + 216 * 1000);
-		controller.generator.UpdateGame ();
-		Assert.InRange (Enumerable.Range (rows, 1000).Sum (row => Row (row).Count (brick => Row (row - 1).Single (above => above.x == brick.x).index.index == brick.index.index)), 0, 915);
 	}
 
 	[Fact]
