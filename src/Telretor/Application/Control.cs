@@ -49,14 +49,14 @@ namespace Telretor.Application
 			OnPointerUpdate (1d);
 		}
 
-		public virtual void OnPointerUpdate (double sensivity)
+		public virtual void OnPointerUpdate (double sensitivity)
 		{
 			switch (controller.state) {
 				case Controller.State.GAME:
 					if (active && !controller.character.bonus) {
 						// Pointer x is divided by the elements scale, so it can be compared with
 						// lane centres in unscaled design units.
-						double positionX = controller.cameras.main.GetComponent <Camera> ().ScreenToWorldPoint (controller.GetMousePosition ()).x / controller.environment.elements.GetScale () * sensivity;
+						double positionX = controller.cameras.main.GetComponent <Camera> ().ScreenToWorldPoint (controller.GetMousePosition ()).x / controller.environment.elements.GetScale () * sensitivity;
 						
 						bool allow = false;
 						int index = 0;
@@ -65,29 +65,29 @@ namespace Telretor.Application
 						// and lane i is centred at 200*i - 100 - 500, so lanes sit at -400, -200,
 						// 0, 200 and 400.
 						for (int i = 1; i < 6; i++) {
-							var screenWidth = Settings.GetDesignResolutionWidth () / 5f;
-							var elementWidth = screenWidth / 2;
+							var laneWidth = Settings.GetDesignResolutionWidth () / 5f;
+							var halfLaneWidth = laneWidth / 2;
 
 							// This is the half-width of the window that snaps the pointer to a
 							// lane. It uses integer division.
 							int width = controller.generator.elementsWidth / 2;
 
-							var position = screenWidth * i;
-							float value = position - elementWidth - Settings.GetDesignResolutionWidth () / 2;
+							var position = laneWidth * i;
+							float value = position - halfLaneWidth - Settings.GetDesignResolutionWidth () / 2;
 
 							bool falling = false;
 
-							foreach (var element in controller.elements.brick.GetElements ()) {
-								if (element.states.create && element.y == controller.character.y + 1) {
-									if (controller.character.GetPositionX () > element.GetPositionX () - controller.generator.elementsWidth / 2
-										&& controller.character.GetPositionX () < element.GetPositionX () + controller.generator.elementsWidth / 2
-										&& element.index.index == controller.character.index.index) {
+							foreach (var brick in controller.elements.brick.GetElements ()) {
+								if (brick.states.create && brick.y == controller.character.y + 1) {
+									if (controller.character.GetPositionX () > brick.GetPositionX () - controller.generator.elementsWidth / 2
+										&& controller.character.GetPositionX () < brick.GetPositionX () + controller.generator.elementsWidth / 2
+										&& brick.index.index == controller.character.index.index) {
 										falling = true;
 									}
 								}
 							}
 								
-							// When a live brick in the row above overlaps the character in the
+							// When a live brick in the row below overlaps the character in the
 							// same index, the window shrinks by a quarter of elementsWidth. A drag
 							// then has to land closer to a lane centre.
 							if (falling) {
