@@ -65,9 +65,6 @@ namespace Telretor.Application.Entities
 		{
 			count = -1;
 
-			Image image = node.GetComponent <Image> ();
-			image.fillAmount = image.fillAmount;
-			
 			if (bonus) {
             	Sequence (
 					MoveBy (0.1, 0, 50).SetEase (Ease.InSine),
