@@ -13,8 +13,8 @@ using Index = Telretor.Application.Index;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-/// <summary>The game's jobs, each on a new scene driven by the start's commands, then the rules they rest on.</summary>
-public class Jobs
+/// <summary>What the game does, each on a new scene driven by the start's commands, then the rules they rest on.</summary>
+public class GameTests
 {
 	readonly StringWriter output = new StringWriter ();
 	Scene scene;
@@ -23,7 +23,7 @@ public class Jobs
 	Menu menu => controller.screens.menu;
 	Counter.Values values => controller.counter.values;
 
-	public Jobs ()
+	public GameTests ()
 	{
 		UnityEngine.Application.persistentDataPath = Directory.CreateTempSubdirectory ().FullName;
 		Services.leaderboards.Clear ();
